@@ -5,8 +5,8 @@ using System.Collections.Generic;
 public class highScores : MonoBehaviour {
 	public static highScores instance;
 	public User userPlay;
-	private string PRIVATEURL = "http://dreamlo.com/lb/YOUR_PRIVATE_KEY";
-	private string PUBLICURL = "http://dreamlo.com/lb/YOUR_PUBLIC_CODE";
+	public string PRIVATEURL = "http://dreamlo.com/lb/YOUR_PRIVATE_KEY";
+	public string PUBLICURL = "http://dreamlo.com/lb/YOUR_PUBLIC_CODE";
 	private string highScoresString = string.Empty;
 	
 	public Dictionary<string,float> dictionaryData = new Dictionary<string,float>();
