@@ -182,6 +182,7 @@ public class SettingMainControllerScript : MonoBehaviour {
 		 
 		
 		int len = listdata.Count;
+		totalpage = Math.Max(1, (len + totalNo - 1) / totalNo);
 		OnUpdateAllData();
 		table.GetComponent<UIGrid>().repositionNow = true;
 	}
