@@ -38,8 +38,7 @@ public static class Leaderboard {
 				context.Response.StatusCode = 404;
 			}
 			byte[] text = Encoding.UTF8.GetBytes(string.Concat(board.OrderByDescending(e => e.Value).Select(e => e.Key + "|" + e.Value + "\n")));
-			context.Response.OutputStream.Write(text, 0, text.Length);
-			context.Response.Close();
+			context.Response.Close(text, false);
 		}
 	}
 }
