@@ -31,28 +31,31 @@ namespace UnityEngine {
 		}
 
 		public static void Frame() {
-			behaviours.RemoveAll(b => b.gameObject.destroyed);
-			foreach (MonoBehaviour b in behaviours.ToArray()) {
-				if (!b.started && Live(b)) {
-					b.started = true;
-					Call(b, "Start");
+			try {
+				behaviours.RemoveAll(b => b.gameObject.destroyed);
+				foreach (MonoBehaviour b in behaviours.ToArray()) {
+					if (!b.started && Live(b)) {
+						b.started = true;
+						Call(b, "Start");
+					}
 				}
+				if (clicked != null) Send(clicked, "OnMouseUp");
+				Each("Update");
+				foreach (var i in invokes.Where(i => i.due <= Time.time + 0.001f).ToArray()) {
+					invokes.Remove(i);
+					if (!i.script.gameObject.destroyed) Call(i.script, i.method);
+				}
+				foreach (var r in routines.ToArray()) {
+					if (r.script.gameObject.destroyed || !r.routine.MoveNext()) routines.Remove(r);
+				}
+				Each("LateUpdate");
+				gui.Clear();
+				Each("OnGUI");
+			} finally {
+				clicked = null;
+				mouseDown = false;
+				key = null;
 			}
-			if (clicked != null) Send(clicked, "OnMouseUp");
-			Each("Update");
-			foreach (var i in invokes.Where(i => i.due <= Time.time + 0.001f).ToArray()) {
-				invokes.Remove(i);
-				if (!i.script.gameObject.destroyed) Call(i.script, i.method);
-			}
-			foreach (var r in routines.ToArray()) {
-				if (r.script.gameObject.destroyed || !r.routine.MoveNext()) routines.Remove(r);
-			}
-			Each("LateUpdate");
-			gui.Clear();
-			Each("OnGUI");
-			clicked = null;
-			mouseDown = false;
-			key = null;
 			Time.time += dt;
 			if (next != null) {
 				string scene = next;
