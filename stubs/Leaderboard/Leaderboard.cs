@@ -30,8 +30,7 @@ public static class Leaderboard {
 			HttpListenerContext context = await listener.GetContextAsync();
 			string[] path = context.Request.Url.AbsolutePath.Split('/');
 			int add = Array.IndexOf(path, "add-pipe");
-			int score = 0;
-			if (add >= 0 && add + 2 < path.Length && int.TryParse(path[add + 2], out score)) {
+			if (add >= 0 && add + 2 < path.Length && int.TryParse(path[add + 2], out int score)) {
 				string name = Uri.UnescapeDataString(path[add + 1]);
 				board[name] = Math.Max(score, board.GetValueOrDefault(name, score));
 			} else if (add >= 0 || path[path.Length - 1] != "pipe") {

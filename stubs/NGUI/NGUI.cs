@@ -8,7 +8,7 @@ public class UILabel : MonoBehaviour {
 // Lays its children out in rows on its next Update after repositionNow is set, then clears it.
 public class UIGrid : MonoBehaviour {
 	public bool repositionNow;
-	public float cellHeight = 1;
+	const float cellHeight = 1;
 
 	void Update () {
 		if (!repositionNow) return;
