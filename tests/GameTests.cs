@@ -65,15 +65,15 @@ public class GameTests : IDisposable {
 	[Fact]
 	public void SaveFileKeepsNameAndBest() {
 		Assert.False(SaveData.loadFile());
-		SelfPlayManager.name = "133_bob";
+		SelfPlayManager.name = "133_b=o_b";
 		SelfPlayManager.maxScore = 12;
 		SaveData.saveFile();
 		SelfPlayManager.name = string.Empty;
 		SelfPlayManager.maxScore = 0;
 		Assert.True(SaveData.loadFile());
-		Assert.Equal("133_bob", SelfPlayManager.name);
+		Assert.Equal("133_b=o_b", SelfPlayManager.name);
 		Assert.Equal(12, SelfPlayManager.maxScore);
-		Assert.Equal("133_bob=12", File.ReadAllText(SaveFile));
+		Assert.Equal("133_b=o_b=12", File.ReadAllText(SaveFile));
 	}
 
 	[Fact]
@@ -204,8 +204,8 @@ public class GameTests : IDisposable {
 		Player.Setup(url);
 		Play("click Rank", "ok", "wait 0.05");
 		Assert.Contains("label Enter 8 characters or less(no special characters)", Host.gui);
-		Play("type amy", "ok", "click Rank", "wait 0.1");
-		Assert.Equal(new[] { "无名次", "amy", "0", "Global Top 1000" }, new[] { "my-rank", "my-name", "my-score", "page" }.Select(n => Labels(n)[0]));
+		Play("type a_my", "ok", "click Rank", "wait 0.1");
+		Assert.Equal(new[] { "无名次", "a_my", "0", "Global Top 1000" }, new[] { "my-rank", "my-name", "my-score", "page" }.Select(n => Labels(n)[0]));
 		Assert.Equal(3, Rows());
 		Assert.Equal(new[] { "1", "p3", "3" }, Labels("tr(Clone)"));
 	}

@@ -58,8 +58,8 @@ public class SaveData : MonoBehaviour {
 		Encoding utf8 = Encoding.UTF8 ;
 		string str = utf8.GetString(tmpFile, 0, tmpFile.Length);
 		
-		string key = str.Split(new char[]{'='})[0];
-		string value = str.Split(new char[]{'='})[1];
+		string key = str.Substring(0, str.LastIndexOf('='));
+		string value = str.Substring(str.LastIndexOf('=') + 1);
 		SelfPlayManager.maxScore = int.Parse(value);
 		SelfPlayManager.name = key;
 		

@@ -172,11 +172,11 @@ public class SettingMainControllerScript : MonoBehaviour {
 		
 		if(userPaly != null){
 			user_mc.text = userPaly.mingci.ToString();
-			user_name.text = userPaly.username.ToString().Split(new char[]{'_'})[1];
+			user_name.text = userPaly.username.ToString().Split(new char[]{'_'}, 2)[1];
 			user_score.text = userPaly.score.ToString();
 		}else{
 			user_mc.text = "无名次";
-			user_name.text = SelfPlayManager.name.Split(new char[]{'_'})[1];
+			user_name.text = SelfPlayManager.name.Split(new char[]{'_'}, 2)[1];
 			user_score.text = "0";
 		}
 		 
@@ -221,7 +221,7 @@ public class SettingMainControllerScript : MonoBehaviour {
  				if(l.name == "mingci"){
 					l.text = u.mingci.ToString();
 				}else if(l.name == "name"){
-					l.text = u.username.Split(new char[]{'_'})[1];
+					l.text = u.username.Split(new char[]{'_'}, 2)[1];
 				}else if(l.name == "score"){
 					l.text = u.score.ToString();
 				}
@@ -241,7 +241,7 @@ public class SettingMainControllerScript : MonoBehaviour {
 				if(l.name == "mingci"){
 					l.text = u.mingci.ToString();
 				}else if(l.name == "name"){
-					l.text = u.username.Split(new char[]{'_'})[1];
+					l.text = u.username.Split(new char[]{'_'}, 2)[1];
 				}else if(l.name == "score"){
 					l.text = u.score.ToString();
 				}
