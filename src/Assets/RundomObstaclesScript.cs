@@ -46,7 +46,7 @@ public class RundomObstaclesScript : MonoBehaviour {
 						//取得障碍的数量
 						int index = Random.Range (0, obstacles.Length);
 						//new 几个 障碍物（2.1.3版）
-						GameObject obstacles1 = (GameObject)Instantiate (obstacles [index], new Vector3 (1f, 0, 0.25f), Quaternion.identity);
+						Instantiate (obstacles [index], new Vector3 (1f, 0, 0.25f), Quaternion.identity);
 
 						Invoke ("generateObstacles", time_);
 				}

@@ -44,12 +44,12 @@ public class highScores : MonoBehaviour {
 				User u = new User();
 				u.mingci = i+1;
  				
-				string[] tmpArray = strArray[i].ToString().Trim().Split(new char[]{'|'});
+				string[] tmpArray = strArray[i].Trim().Split(new char[]{'|'});
 				if(tmpArray != null && tmpArray.Length > 1){				
 					u.username = tmpArray[0];
 					u.score = float.Parse(tmpArray[1]);
 					
-					if(tmpArray[0].Replace('+',' ').Trim().ToString().Equals(SelfPlayManager.name)){
+					if(tmpArray[0].Replace('+',' ').Trim().Equals(SelfPlayManager.name)){
 						userPlay = u;
 					}
 

@@ -10,7 +10,7 @@ public class Dicky : MonoBehaviour {
 	}
 	
 	private void generateObstacles(){
-		((MeshRenderer)gameObject.GetComponent<MeshRenderer>()).material = dickyMaterial[i];
+		gameObject.GetComponent<MeshRenderer>().material = dickyMaterial[i];
 		i++;
 		i = i >= 3? 0: i;
 			

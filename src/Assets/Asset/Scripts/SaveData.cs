@@ -54,9 +54,7 @@ public class SaveData : MonoBehaviour {
  			return false;
 		}
 		
-		StringBuilder tmpstrBuilder	= new StringBuilder(tmpFile.Length);
-		Encoding utf8 = Encoding.UTF8 ;
-		string str = utf8.GetString(tmpFile, 0, tmpFile.Length);
+		string str = Encoding.UTF8.GetString(tmpFile, 0, tmpFile.Length);
 		
 		string key = str.Substring(0, str.LastIndexOf('='));
 		string value = str.Substring(str.LastIndexOf('=') + 1);

@@ -149,8 +149,6 @@ public class SettingMainControllerScript : MonoBehaviour {
 				if(nameText.Trim() == string.Empty || nameText.Trim().Length > 8){
 					errorText = "Enter 8 characters or less(no special characters)";
 				}else{
-					DateTime now;
-					now = new DateTime();
 					name = DateTime.Now.ToFileTime()+"_"+nameText; 
 					dictionaryData = highScores.instance.dictionaryData;
 					isname = false;
@@ -172,7 +170,7 @@ public class SettingMainControllerScript : MonoBehaviour {
 		
 		if(userPaly != null){
 			user_mc.text = userPaly.mingci.ToString();
-			user_name.text = userPaly.username.ToString().Split(new char[]{'_'}, 2)[1];
+			user_name.text = userPaly.username.Split(new char[]{'_'}, 2)[1];
 			user_score.text = userPaly.score.ToString();
 		}else{
 			user_mc.text = "无名次";
