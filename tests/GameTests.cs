@@ -18,7 +18,7 @@ public class GameTests : IDisposable {
 		SelfPlayManager.name = string.Empty;
 		SelfPlayManager.maxScore = 0;
 		ApplicationScript.num = 0;
-		ApplicationScript.isrunking = ApplicationScript.loadDataSuccess = false;
+		ApplicationScript.isranking = ApplicationScript.loadDataSuccess = false;
 		Host.quit = false;
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -240,14 +240,14 @@ public class GameTests : IDisposable {
 	public void BackClosesPanelEscapeLeavesRankingThenQuits() {
 		Seed(2);
 		SelfPlayManager.name = "1_zed";
-		ApplicationScript.isrunking = true;
+		ApplicationScript.isranking = true;
 		Player.Setup(url);
 		Play("wait 0.1");
 		Assert.Equal(3, Rows());
 		Play("click BACK");
 		Assert.Null(Host.Find("ranking"));
 		Play("click Rank", "key Escape", "wait 0.1");
-		Assert.False(ApplicationScript.isrunking);
+		Assert.False(ApplicationScript.isranking);
 		Assert.Null(Host.Find("ranking"));
 		Assert.Equal(0, Rows());
 		Assert.Contains("Quit......", Play("key Escape"));

@@ -54,7 +54,7 @@ public class RankingGameScript : MonoBehaviour {
 				if (SelfPlayManager.name == string.Empty|| SelfPlayManager.name.Equals(string.Empty)) {
 						isname = true;
 				} else {
-						ApplicationScript.isrunking = true;
+						ApplicationScript.isranking = true;
             Application.LoadLevel("start");
 				}
        

@@ -23,7 +23,7 @@ public class SelfPlayManager : MonoBehaviour {
 		public Material[] redMaterial_2;
 		int i;
 		//是角色发生变化
-		Material[] aluoMaterial;
+		Material[] selfMaterial;
 		//显示积分的纹理纹理
 		public Texture scoreImage;
 		//定义一个记录数字的材质的数组
@@ -48,8 +48,8 @@ public class SelfPlayManager : MonoBehaviour {
 		public GameObject jinbiObject;
 		public Texture[] jinbiTextures;
 
-		bool cjian;
-		bool uiBool;
+		bool numCreated;
+		bool gameoverCreated;
 
 		bool isPlaying;
 		//定义一个new 粒子素材对象
@@ -71,9 +71,9 @@ public class SelfPlayManager : MonoBehaviour {
 		index = Random.Range (0, 3);
 
 		switch(index){
-		case 0:aluoMaterial = blueMaterial_0;break;
-		case 1:aluoMaterial = yellowMaterial_1;break;
-		case 2:aluoMaterial = redMaterial_2;break;
+		case 0:selfMaterial = blueMaterial_0;break;
+		case 1:selfMaterial = yellowMaterial_1;break;
+		case 2:selfMaterial = redMaterial_2;break;
 		}
 		//不停的更新角色变化
 		Invoke("UpdateSelfMaterial",time_);
@@ -91,7 +91,7 @@ public class SelfPlayManager : MonoBehaviour {
 		}
 		//更新角色材质
 		void UpdateSelfMaterial(){
-				gameObject.GetComponent<MeshRenderer>().material = aluoMaterial[i];
+				gameObject.GetComponent<MeshRenderer>().material = selfMaterial[i];
 				if(RundomObstaclesScript.instance.flag){
 						i = 1;//如果游戏相同障碍也结束了，那么角色颜色不改变了
 				}else{
@@ -105,43 +105,43 @@ public class SelfPlayManager : MonoBehaviour {
 		void OnGUI(){
 				if(flag){
 						ui_gameover.SetActive(true);
-						if(!uiBool){
+						if(!gameoverCreated){
 								//声明一个创建数字格式的方法（游戏第一得分）
 								createNumObject(num,scoreObject,0.27f,false);
 								createNumObject(maxScore,bestObject,0.27f,false);
-								uiBool = true;
+								gameoverCreated = true;
 						}
 				}else{
-						if(!cjian){
+						if(!numCreated){
 								createNumObject(num,numObject,0.56f,true);
-								cjian = true;
+								numCreated = true;
 						}
 				}
 		}
 		//创建数字格式的方法
-		void createNumObject(int styknum,GameObject shuziObject,float speel,bool isAdd){
+		void createNumObject(int number,GameObject digitObject,float spacing,bool isAdd){
 				foreach(GameObject gameo in numListObject){
 						Destroy(gameo);
 				}
 				numListObject.Clear();
 
 				//返回一个三位数的长度
-				int length = styknum.ToString().Length;
+				int length = number.ToString().Length;
 				for (int i=0; i<length; i++) {
-						int j = int.Parse(styknum.ToString()[i].ToString());
+						int j = int.Parse(number.ToString()[i].ToString());
 						//取得三个数字的三个坐标
-						Vector3 p = shuziObject.transform.position;
+						Vector3 p = digitObject.transform.position;
 						//计算出数字应该在的坐标
-						float x = p.x-(speel/2)*(length-1)+speel*i;
+						float x = p.x-(spacing/2)*(length-1)+spacing*i;
 						//克隆出显示数字的预设对象
 
-						GameObject shuzy = (GameObject)Instantiate(shuziObject);
-						shuzy.transform.position = new Vector3(x,p.y,p.z);
+						GameObject digit = (GameObject)Instantiate(digitObject);
+						digit.transform.position = new Vector3(x,p.y,p.z);
 						//控制数字图片的显示材质
-						shuzy.GetComponent<MeshRenderer>().material = numMaterial[j];
+						digit.GetComponent<MeshRenderer>().material = numMaterial[j];
 						//将该对象添加放集合中
 						if(isAdd){
-								numListObject.Add(shuzy);
+								numListObject.Add(digit);
 						}
 				}
 		}
@@ -182,7 +182,7 @@ public class SelfPlayManager : MonoBehaviour {
 						Destroy(other.gameObject);
 						pointAudio.Play();
 						num ++;
-						cjian = false;
+						numCreated = false;
 				}
 		}
 }

@@ -14,7 +14,7 @@ public class SettingMainControllerScript : MonoBehaviour {
 	private int totalpage ;
 	private System.Collections.ArrayList listdata;
 	private Dictionary<string, float> dictionaryData;
-	private User userPaly;
+	private User userPlay;
 	
 	public GameObject[] mingcis;
 	public GameObject[] names;
@@ -72,7 +72,7 @@ public class SettingMainControllerScript : MonoBehaviour {
 		
 		SaveData.loadFile();
 		
-		if(ApplicationScript.isrunking){
+		if(ApplicationScript.isranking){
 			rankingUI.SetActive(true);
 			highScores.instance.OnStartSubmitScore();
 		}else{
@@ -88,7 +88,7 @@ public class SettingMainControllerScript : MonoBehaviour {
 		
 		if(rankingUI.active){
 			if(Input.GetKeyDown(KeyCode.Escape)){
- 				ApplicationScript.isrunking = false;
+ 				ApplicationScript.isranking = false;
 				clearData();	
  				Application.LoadLevel("start");
  			}
@@ -166,12 +166,12 @@ public class SettingMainControllerScript : MonoBehaviour {
 	
 	void OnRankingButton(){
 		listdata = highScores.instance.listData;
-		userPaly = highScores.instance.userPlay;
+		userPlay = highScores.instance.userPlay;
 		
-		if(userPaly != null){
-			user_mc.text = userPaly.mingci.ToString();
-			user_name.text = userPaly.username.Split(new char[]{'_'}, 2)[1];
-			user_score.text = userPaly.score.ToString();
+		if(userPlay != null){
+			user_mc.text = userPlay.mingci.ToString();
+			user_name.text = userPlay.username.Split(new char[]{'_'}, 2)[1];
+			user_score.text = userPlay.score.ToString();
 		}else{
 			user_mc.text = "无名次";
 			user_name.text = SelfPlayManager.name.Split(new char[]{'_'}, 2)[1];
