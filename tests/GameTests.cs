@@ -31,7 +31,7 @@ public class GameTests : IDisposable {
 		board.Close();
 	}
 
-	static string SaveFile { get { return Path.Combine(Application.persistentDataPath, "appsave.v1"); } }
+	static string SaveFile { get { return SaveData.SaveDataPath(SaveData.FILE_SAVEDATA); } }
 
 	void Seed(int count) {
 		for (int i = 1; i <= count; i++) new WWW(url + "add-pipe/1_p" + i + "/" + i);
